@@ -15,6 +15,7 @@ using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
 using Verion.Presentation.View.UseCase;
 using Verion.Aplicacao.Login.Aplicacao.Login;
+using Void = Verion.Void;
 
 namespace ElvoNex.Core.ViewModel
 {

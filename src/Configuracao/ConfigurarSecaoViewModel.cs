@@ -5,10 +5,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
     using System.Threading.Tasks;
     using System.Windows.Input;
     using ElvoNex.Core.ViewModel;
-    using Solribex;
-    using Solribex.Domain.Application.Messaging;
-    using Solribex.Presentation.View;
-    using Solribex.Presentation.View.UseCase;
+    using Verion;
+    using Verion.Domain.Application.Messaging;
+    using Verion.Presentation.View;
+    using Verion.Presentation.View.UseCase;
 
     /// <summary>
     /// Screen holding section width and GPS-to-applicator distance; each value is edited on its own

@@ -5,10 +5,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
     using System.Windows.Input;
     using ElvoNex.Core.Estados;
     using ElvoNex.Core.ViewModel.Informacao;
-    using Solribex;
-    using Solribex.Domain.Application.Messaging;
-    using Solribex.Presentation.View;
-    using Solribex.Presentation.View.UseCase;
+    using Verion;
+    using Verion.Domain.Application.Messaging;
+    using Verion.Presentation.View;
+    using Verion.Presentation.View.UseCase;
     using ViewModel.PopUp;
 
     /// <summary>

@@ -3,10 +3,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
     using System.Diagnostics;
     using System.Threading.Tasks;
     using System.Windows.Input;
-    using Solribex;
-    using Solribex.Domain.Application.Messaging;
-    using Solribex.Presentation.View;
-    using Solribex.Presentation.View.UseCase;
+    using Verion;
+    using Verion.Domain.Application.Messaging;
+    using Verion.Presentation.View;
+    using Verion.Presentation.View.UseCase;
     using ViewModel.PopUp;
 
     /// <summary>

@@ -4,10 +4,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
     using System.Threading.Tasks;
     using System.Windows.Input;
     using ElvoNex.Core.Enums;
-    using Solribex;
-    using Solribex.Domain.Application.Messaging;
-    using Solribex.Presentation.View;
-    using Solribex.Presentation.View.UseCase;
+    using Verion;
+    using Verion.Domain.Application.Messaging;
+    using Verion.Presentation.View;
+    using Verion.Presentation.View.UseCase;
 
     /// <summary>
     /// Screen for the planned dose, showing whether the controller is in variable-rate mode.

@@ -2,12 +2,12 @@
 
 using System;
 using System.Threading.Tasks;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
 using ElvoNex.Core.Estados;
-using Void = Solribex.Void;
+using Void = Verion.Void;
 
 #endregion
 

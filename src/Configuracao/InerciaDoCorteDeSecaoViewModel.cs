@@ -2,11 +2,11 @@
 
 using System;
 using System.Threading.Tasks;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using Void = Solribex.Void;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using Void = Verion.Void;
 
 #endregion
 

@@ -3,9 +3,9 @@
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
 
 
 #endregion

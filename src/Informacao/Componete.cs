@@ -4,7 +4,7 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados;
+using Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados;
 using ElvoNex.Core.Estados;
 
 namespace ElvoNex.Core.ViewModel.Informacao

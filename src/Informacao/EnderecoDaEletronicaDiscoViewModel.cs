@@ -6,11 +6,11 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
 using ElvoNex.Core.ViewModel.PopUp;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using Solribex.Validation;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using Verion.Validation;
 
 namespace ElvoNex.Core.ViewModel.Informacao
 {

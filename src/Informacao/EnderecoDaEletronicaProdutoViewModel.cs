@@ -8,11 +8,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using Solribex.Validation;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using Verion.Validation;
 
 namespace ElvoNex.Core.ViewModel.Informacao
 {
@@ -65,12 +65,12 @@ namespace ElvoNex.Core.ViewModel.Informacao
                 new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 1),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 1),
                 },
                 new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 2),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 2),
                 }
             };
 
@@ -136,7 +136,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
                     Motores.Add(new Componete
                     {
                         EstadosDoBotao = EstadosDoBotao.Normal,
-                        IdentidadeComponente = new Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)i),
+                        IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)i),
                     });
                 }
             }
@@ -150,7 +150,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
                 Motores.Add(new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
                 });
             }
             else
@@ -160,7 +160,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
                 Motores.Add(new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Solribex.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Solribex.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
                 });
             }
 

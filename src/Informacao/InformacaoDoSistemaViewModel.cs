@@ -1,9 +1,9 @@
 using System.Windows.Input;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using Solribex.Validation;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using Verion.Validation;
 using System.Threading.Tasks;
 
 namespace ElvoNex.Core.ViewModel.Informacao

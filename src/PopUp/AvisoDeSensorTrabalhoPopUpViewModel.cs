@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
-using Verion.Presentation.View.Helpers;
 using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.PopUp

@@ -1,10 +1,10 @@
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
 using ElvoNex.Core.ViewModel.Configuracao;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

@@ -3,10 +3,10 @@ using ElvoNex.Core.Estados;
 using ElvoNex.Core.ViewModel.Avaliacao;
 using ElvoNex.Core.ViewModel.Configuracao;
 using ElvoNex.Core.ViewModel.Teste;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using PresenterBase = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeControleViewModel, Solribex.Void, Solribex.Void>;
-using PresenterBasePulsos = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDePulsosViewModel, Solribex.Void, Solribex.Void>;
-using PresenterBaseEndereco = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeEnderecoViewModel, Solribex.Void, Solribex.Void>;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeControleViewModel, Verion.Void, Verion.Void>;
+using PresenterBasePulsos = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDePulsosViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseEndereco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeEnderecoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

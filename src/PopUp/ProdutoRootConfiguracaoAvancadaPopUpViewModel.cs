@@ -1,12 +1,12 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using PresenterBase = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.FaixaDeErroDaDoseViewModel, Solribex.Void, Solribex.Void>;
-using PresenterBave = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.InerciaDoCorteDeSecaoViewModel, Solribex.Void, Solribex.Void>;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.FaixaDeErroDaDoseViewModel, Verion.Void, Verion.Void>;
+using PresenterBave = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.InerciaDoCorteDeSecaoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

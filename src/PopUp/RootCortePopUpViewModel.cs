@@ -2,11 +2,11 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
 using ElvoNex.Core.ViewModel.Configuracao;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using PresenterBase = Solribex.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Informacao.EnderecoDaEletronicaProdutoViewModel, Solribex.Void, Solribex.Void>;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
+using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Informacao.EnderecoDaEletronicaProdutoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

@@ -1,14 +1,13 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.Estados;
-using ElvoNex.Core.Ferramenta;
 using ElvoNex.Core.ViewModel.Avaliacao;
 using ElvoNex.Core.ViewModel.Configuracao;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Maquina.Mensagens;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Maquina.Mensagens;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {

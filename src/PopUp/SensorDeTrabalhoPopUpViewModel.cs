@@ -1,11 +1,10 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ElvoNex.Core.ViewModel.Configuracao;
-using Solribex;
-using Solribex.Domain.Application.Messaging;
-using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
-using ElvoNex.Core.Ferramenta;
+using Verion;
+using Verion.Domain.Application.Messaging;
+using Verion.Presentation.View;
+using Verion.Presentation.View.UseCase;
 using ElvoNex.Core.Estados;
 namespace ElvoNex.Core.ViewModel.PopUp
 {

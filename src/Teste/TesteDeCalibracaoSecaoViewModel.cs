@@ -4,7 +4,6 @@ using ElvoNex.Core.Estados;
 using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
-using Verion.Presentation.View.Helpers;
 using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.Teste

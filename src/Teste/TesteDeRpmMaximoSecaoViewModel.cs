@@ -6,7 +6,6 @@ using ElvoNex.Core.ViewModel.PopUp;
 using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
-using Verion.Presentation.View.Helpers;
 using Verion.Presentation.View.UseCase;
 
 namespace ElvoNex.Core.ViewModel.Teste
