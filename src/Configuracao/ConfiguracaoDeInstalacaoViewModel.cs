@@ -129,10 +129,9 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 					}
 					else
 					{
-						// Unchecking subtracts 2 rather than clearing a bit. That returns the same
-						// value only while that flag is set, which the guard on the previous state
-						// is relied on to ensure.
-						ControladorDoFertilViewModel.TipoControladorClone = ControladorDoFertilViewModel.TipoControladorClone - (2);
+						// Unchecking clears the ComDisco bit, which leaves the other flags as they are
+						// even when the working copy was reverted while the box stayed checked.
+						ControladorDoFertilViewModel.TipoControladorClone = ControladorDoFertilViewModel.TipoControladorClone & ~TipoControlador.ComDisco;
 						ConfiguracaoControleDiscoPressionado = EstadosDoBotao.Desabilitado;
 					}
 					configuracaoControleDiscoCheckBox = value;
@@ -159,10 +158,9 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 					}
 					else
 					{
-						// Subtracts 8 for the variable-rate flag; this assumes the flag was added
-						// while the box was checked.
+						// Clears the variable-rate bit, as the disc option does.
 						ControladorDoFertilViewModel.TipoControladorClone =
-							ControladorDoFertilViewModel.TipoControladorClone - 8;
+							ControladorDoFertilViewModel.TipoControladorClone & ~TipoControlador.TaxaVariada;
 					}
 
 					controleTaxaVariada = value;

@@ -102,6 +102,16 @@ namespace Verion.Framework.Aplicacao.Shell
             return text;
         }
 
+        /// <summary>A list item: its own text, or its fields when its class gives none.</summary>
+        private static string Describe(object item)
+        {
+            if (item == null || item.GetType().GetMethod(nameof(ToString), Type.EmptyTypes).DeclaringType != typeof(object))
+                return System.Convert.ToString(item, CultureInfo.CurrentCulture);
+            return string.Join(", ", item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(property => IsShownAsValue(property.PropertyType))
+                .Select(property => $"{property.Name} = {property.GetValue(item)}"));
+        }
+
         private static bool IsShownAsValue(Type type)
         {
             type = Nullable.GetUnderlyingType(type) ?? type;
@@ -113,32 +123,32 @@ namespace Verion.Framework.Aplicacao.Shell
             var properties = screen.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(property => property.GetIndexParameters().Length == 0).ToList();
             writer.WriteLine($"== {screen.GetType().Name} ==");
-            foreach (var property in properties.Where(property => IsShownAsValue(property.PropertyType)))
-                writer.WriteLine($"{property.Name} = {Read(screen, property)}");
-            foreach (var property in properties.Where(property => property.PropertyType != typeof(string)
-                         && typeof(IEnumerable).IsAssignableFrom(property.PropertyType)))
+            foreach (var property in properties.Where(property => !typeof(ICommand).IsAssignableFrom(property.PropertyType)))
             {
-                writer.WriteLine($"{property.Name}:");
-                var index = 0;
-                foreach (var item in (IEnumerable)property.GetValue(screen) ?? Array.Empty<object>())
-                    writer.WriteLine($"  [{index++}] {item}");
+                object value;
+                try
+                {
+                    value = property.GetValue(screen);
+                }
+                catch (TargetInvocationException exception)
+                {
+                    writer.WriteLine($"{property.Name} = ({exception.InnerException?.Message})");
+                    continue;
+                }
+                if (IsShownAsValue(property.PropertyType == typeof(object) && value != null ? value.GetType() : property.PropertyType))
+                    writer.WriteLine($"{property.Name} = {System.Convert.ToString(value, CultureInfo.CurrentCulture)}");
+                else if (value is IEnumerable items && value is not string)
+                {
+                    writer.WriteLine($"{property.Name}:");
+                    var index = 0;
+                    foreach (var item in items)
+                        writer.WriteLine($"  [{index++}] {Describe(item)}");
+                }
             }
             var commands = properties.Where(property => typeof(ICommand).IsAssignableFrom(property.PropertyType)).Select(property => property.Name);
             writer.WriteLine($"Comandos: {string.Join(", ", commands)}");
             writer.Write("> ");
             writer.Flush();
-        }
-
-        private static string Read(object screen, PropertyInfo property)
-        {
-            try
-            {
-                return System.Convert.ToString(property.GetValue(screen), CultureInfo.CurrentCulture);
-            }
-            catch (TargetInvocationException exception)
-            {
-                return $"({exception.InnerException?.Message})";
-            }
         }
     }
 }
