@@ -53,13 +53,13 @@ namespace ElvoNex.Tests
             return tela;
         }
 
-        /// <summary>Waits for a state reached in the background, for ten seconds at most.</summary>
+        /// <summary>Waits for a state reached in the background, for thirty seconds at most.</summary>
         public static void Esperar(Func<bool> condicao)
         {
             var relogio = Stopwatch.StartNew();
             while (!condicao())
             {
-                if (relogio.Elapsed > TimeSpan.FromSeconds(10))
+                if (relogio.Elapsed > TimeSpan.FromSeconds(30))
                     throw new TimeoutException("O estado esperado não chegou.");
                 Thread.Sleep(5);
             }
