@@ -21,7 +21,6 @@ namespace Verion.Domain.Application.Workers
 
         public void Start()
         {
-            Stop();
             var source = new CancellationTokenSource();
             cancellation = source;
             Task.Run(async () =>
