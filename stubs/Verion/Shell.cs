@@ -55,7 +55,7 @@ namespace Verion.Framework.Aplicacao.Shell
             if (equals > 0)
             {
                 var property = FindProperty(screen, line.Substring(0, equals).Trim());
-                if (!property.CanWrite || property.SetMethod?.IsPublic != true)
+                if (property.SetMethod?.IsPublic != true)
                     throw new InvalidOperationException($"{property.Name} não pode ser alterado");
                 property.SetValue(screen, Convert(line.Substring(equals + 1).Trim(), property.PropertyType));
                 return;
