@@ -54,16 +54,10 @@ namespace ElvoNex.Core.ViewModel
         /// A pop-up is closed with Finish alone; a full page is popped from navigation first, then
         /// finished with retorno.
         /// </summary>
-        public void VoltarComBackButtonPressAsync(TResult retorno, bool isPopUp = false)
+        public async Task VoltarComBackButtonPressAsync(TResult retorno, bool isPopUp = false)
         {
-            // The lambda is async void, so RunSynchronously returns at the first await and does
-            // not wait for the pop or for Finish to complete.
-            Task task = new Task(async () =>
-            {
-                if (!isPopUp)   await NavigationController.PopAsync().WithSync();
-                await Finish(retorno).WithSync();
-            });
-            task.RunSynchronously();
+            if (!isPopUp)   await NavigationController.PopAsync().WithSync();
+            await Finish(retorno).WithSync();
         }
     }
 }

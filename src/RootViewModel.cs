@@ -547,9 +547,9 @@ namespace ElvoNex.Core.ViewModel
         }
         protected override void Dispose(bool disposing)
         {
-            // The services are stopped before the commands are disposed. The tractor and clock
-            // handlers added in Run are not removed, so the services keep their references to this
-            // instance.
+            // The services are stopped before the commands are disposed, and the clock handler
+            // added in Run is removed. The tractor handlers are lambdas and stay attached.
+            servicoRelogio.DataAtualizada -= AtualizarADataAtual;
             servicoRelogio.Stop();
             servicoTrator.Stop();
             comandoBtnConfirmar.Dispose();

@@ -173,34 +173,28 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
         async Task TaskBtnTesteDeCalibracaoSecao()
         {
             // The button shows Pressionado for the whole time its sub-screen is open; if RunAsync
-            // throws, the state is not reset to Normal and Finish is not reached.
+            // throws, the state is not reset to Normal.
             ConfiguracaoEstadoBtnTesteDeCalibracaoSecao = EstadosDoBotao.Pressionado;
             await NavigationController.RunAsync(TesteDeCalibracaoSecao, NavigationAction.Push).WithSync();
             ConfiguracaoEstadoBtnTesteDeCalibracaoSecao = EstadosDoBotao.Normal;
-            // After any sub-screen returns, this screen finishes too, so each visit to it serves a
-            // single action.
-            await Finish(Void.Value).WithSync();
         }
         async Task TaskBtnTesteDeRpmMaximoSecao()
         {
             ConfiguracaoEstadoBtnTesteDeRpmMaximoSecao = EstadosDoBotao.Pressionado;
             await NavigationController.RunAsync(TesteDeRpmMaximoSecao, NavigationAction.Push).WithSync();
             ConfiguracaoEstadoBtnTesteDeRpmMaximoSecao = EstadosDoBotao.Normal;
-            await Finish(Void.Value).WithSync();
         }
         async Task TaskBtnConfigurarVelocidadeDeTrabalho()
         {
             ConfiguracaoEstadoBtnVelocidadeDeTrabalho = EstadosDoBotao.Pressionado;
             await NavigationController.RunAsync(ConfigurarVelocidadeDeTrabalho, NavigationAction.Push).WithSync();
             ConfiguracaoEstadoBtnVelocidadeDeTrabalho = EstadosDoBotao.Normal;
-            await Finish(Void.Value).WithSync();
         }
         async Task TaskBtnDoseTeorica()
         {
             ConfiguracaoEstadoBtnDoseTeorica = EstadosDoBotao.Pressionado;
             await NavigationController.RunAsync(DoseTeorica, NavigationAction.Push).WithSync();
             ConfiguracaoEstadoBtnDoseTeorica = EstadosDoBotao.Normal;
-            await Finish(Void.Value).WithSync();
         }
         async Task TaskBtnTamanhoDasSecoes()
         {
@@ -209,7 +203,6 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
             // RunAsync and is passed 0 as its input; the other buttons pass none.
             await NavigationController.RunAsync<object, object>(TamanhoDasSecoes, 0, NavigationAction.Push).WithSync();
             ConfiguracaoEstadoBtnTamanhoDasSecoes = EstadosDoBotao.Normal;
-            await Finish(Void.Value).WithSync();
         }
     }
 }

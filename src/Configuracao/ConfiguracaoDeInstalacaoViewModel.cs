@@ -206,7 +206,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 			// finishes.
 			await NavigationController.RunAsync(ConfigurarProduto, NavigationAction.Append).WithSync();
 			ConfiguracaoProdutoPressionado = EstadosDoBotao.Normal;
-			await Finish(Verion.Void.Value).WithSync();
 		}
 
 		private async Task TaskBtnConfigurarSensorDeTrabalho()
@@ -214,7 +213,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 			ConfiguracaoSensorTrabalhoPressionado = EstadosDoBotao.Pressionado;
 			await NavigationController.RunAsync(ConfigurarSensorDeTrabalho, NavigationAction.Append).WithSync();
 			ConfiguracaoSensorTrabalhoPressionado = EstadosDoBotao.Normal;
-			await Finish(Verion.Void.Value).WithSync();
 		}
 
 		private async Task TaskBtnConfigurarDisco()
@@ -222,7 +220,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 			ConfiguracaoControleDiscoPressionado = EstadosDoBotao.Pressionado;
 			await NavigationController.RunAsync(ConfigurarControleDoDiscoDistribuicao, NavigationAction.Append).WithSync();
 			ConfiguracaoControleDiscoPressionado = EstadosDoBotao.Normal;
-			await Finish(Verion.Void.Value).WithSync();
 		}
 
 		/// <summary>

@@ -98,9 +98,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             // This line is reached only if RunAsync completes; if it throws, the button stays in
             // the pressed state.
             EnderecoEletronicaPressionado = EstadosDoBotao.Normal;
-
-            // Finish follows the sub-screen without a PopAsync, unlike Back, which pops first.
-            await Finish(Void.Value).WithSync();
         }
     }
 }

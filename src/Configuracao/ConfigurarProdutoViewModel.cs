@@ -240,9 +240,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
                     ControladorDoFertilViewModel.TipoControladorClone -= Enums.TipoControlador.ComDoisMotores;
                 }
 
-                // Only this property is notified, even though ComCorte may also have been cleared,
-                // so TipoControladorSelecionado and QuantidadeDeMotores get no notification here.
+                // The motor count reads the same flag, and ComCorte may have been cleared too.
                 OnPropertyChanged(nameof(QuantidadeDeSecoesSelecionadas));
+                OnPropertyChanged(nameof(QuantidadeDeMotores));
+                OnPropertyChanged(nameof(TipoControladorSelecionado));
             }
         }
 
@@ -279,9 +280,11 @@ namespace ElvoNex.Core.ViewModel.Configuracao
                     }
                 }
 
-                // QuantidadeDeSecoesSelecionadas and QuantidadeDeMotores are not notified,
-                // although ComDoisMotores may have just changed.
+                // ComDoisMotores may have just changed, so the section and motor counts are
+                // notified too.
                 OnPropertyChanged(nameof(TipoControladorSelecionado));
+                OnPropertyChanged(nameof(QuantidadeDeSecoesSelecionadas));
+                OnPropertyChanged(nameof(QuantidadeDeMotores));
             }
         }
 
@@ -313,14 +316,13 @@ namespace ElvoNex.Core.ViewModel.Configuracao
         private async Task TaskBtnConfigurarTanque()
         {
             // Each sub-screen button follows the same pattern: it shows pressed while the
-            // sub-screen runs, then returns to normal and finishes this screen without popping it.
+            // sub-screen runs, then returns to normal and leaves this screen open for Confirm or
+            // Back.
             TanquePressionado = EstadosDoBotao.Pressionado;
 
             await NavigationController.RunAsync(ConfigurarTanqueProduto).WithSync();
 
             TanquePressionado = EstadosDoBotao.Normal;
-
-            await Finish(Void.Value).WithSync();
         }
 
         private async Task TaskBtnConfigurarSecao()
@@ -330,8 +332,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await NavigationController.RunAsync(ConfigurarSecao).WithSync();
 
             ConfiguracaoSecaoPressionado = EstadosDoBotao.Normal;
-
-            await Finish(Void.Value).WithSync();
         }
 
         private async Task TaskBtnConfigurarFaixaDeErroDose()
@@ -341,8 +341,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await NavigationController.RunAsync(FaixaDeErroDaDose).WithSync();
 
             FaixaErroDosePressionado = EstadosDoBotao.Normal;
-
-            await Finish(Void.Value).WithSync();
         }
 
         private async Task TaskBtnEnderecoDaEletronicaProduto()
@@ -352,8 +350,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await NavigationController.RunAsync(EnderecoDaEletronicaProduto).WithSync();
             
             EnderecoEletronicaPressionado = EstadosDoBotao.Normal;
-
-            await Finish(Void.Value).WithSync();
         }
     }
 }

@@ -161,11 +161,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             // The result comes back as object and is round-tripped through text in the current
             // culture; a result whose text does not parse as a double throws FormatException here.
             NumTamanhoSecoes = double.Parse(valorRecebido.ToString(), CultureInfo.CurrentCulture);
-
-            // Finishing after the sub-screen returns ends this screen's run too, so whoever
-            // started it resumes after one edit.
-            await Finish(Void.Value)
-                .WithSync();
         }
 
         async Task TaskBtnDistanciaEntreGpsAplicacao()
@@ -176,9 +171,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             // Same round trip as the section width; a value such as 5 comes back as "5" and parses
             // to 5.0.
             NumDistanciaGps = double.Parse(valorRecebido.ToString(), CultureInfo.CurrentCulture);
-
-            await Finish(Void.Value)
-                .WithSync();
         }
     }
 }

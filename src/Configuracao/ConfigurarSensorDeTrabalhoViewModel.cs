@@ -195,11 +195,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             // Reset only after the sub-screen returns; if RunAsync throws, the button stays in the
             // pressed state.
             EnderecoEletronicaPressionado = EstadosDoBotao.Normal;
-
-            // Finishing here closes this screen as well, so the user returns to the caller rather
-            // than to this page.
-            await Finish(Void.Value)
-            .WithSync();
         }
 
         Task TaskBtnConfirmar()
@@ -226,11 +221,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
                 .WithSync();
 
             InformacaoPressionado = EstadosDoBotao.Normal;
-
-            // The pop-up's close also ends this screen's run.
-            await Finish(Void.Value)
-                .WithSync();
-
         }
     }
 }

@@ -101,16 +101,9 @@ namespace ElvoNex.Core.ViewModel.Configuracao
                 .WithSync();
         }
 
-        /// <summary>
-        /// Closing the information pop-up also finishes this screen, so the user does not come back
-        /// to it afterwards.
-        /// </summary>
         async Task TaskBtnImagemInformacao()
         {
             await NavigationController.RunAsync(AvisoDeVelocidadeTrabalhoPopUp, NavigationAction.Back)
-                .WithSync();
-
-            await Finish(Void.Value)
                 .WithSync();
         }
     }

@@ -177,9 +177,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             // section screen, and its result is discarded.
             await NavigationController.RunAsync(TamanhoDasSecoes, 0, NavigationAction.Back)
                                       .WithSync();
-
-            await Finish(Void.Value)
-                .WithSync();
         }
     }
 }

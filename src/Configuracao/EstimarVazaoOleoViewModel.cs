@@ -152,7 +152,7 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 
         /// <summary>
         /// Marks the button pressed and shows the RPM popup modally. The button is reset to Normal
-        /// only after the popup's run completes, and then this screen finishes.
+        /// only after the popup's run completes, and this screen stays open.
         /// </summary>
         private async Task TaskBtnImagemInformacaoValorRpm()
         {
@@ -160,12 +160,10 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await this.NavigationController.RunAsync(this.AvisoVazaoDeOleoValorRpmPopUp, NavigationAction.PresentModal).WithSync();
 
             this.InforValorRpmPressionado = EstadosDoBotao.Normal;
-            await this.Finish(Void.Value).WithSync();
         }
 
         /// <summary>
-        /// Same order as the RPM button: mark pressed, await the modal popup, reset, then finish
-        /// this screen.
+        /// Same order as the RPM button: mark pressed, await the modal popup, then reset.
         /// </summary>
         private async Task TaskBtnImagemInformacaoCilindrada()
         {
@@ -173,7 +171,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await this.NavigationController.RunAsync(this.AvisoVazaoDeOleoCilindradaPopUp, NavigationAction.PresentModal).WithSync();
 
             this.InforCilindradaPressionado = EstadosDoBotao.Normal;
-            await this.Finish(Void.Value).WithSync();
         }
 
         /// <summary>
@@ -185,7 +182,6 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             await this.NavigationController.RunAsync(this.AvisoVazaoDeOleoVazaoPopUp, NavigationAction.PresentModal).WithSync();
 
             this.InforVazaoPressionado = EstadosDoBotao.Normal;
-            await this.Finish(Void.Value).WithSync();
         }
 
         #endregion

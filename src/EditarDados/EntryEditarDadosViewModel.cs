@@ -44,7 +44,7 @@ namespace ElvoNex.Core.ViewModel.EditarDados
 
         public ICommand BtnVoltar => comandoBtnVoltar;
 
-        public async void VoltarComBackButtonPressAsync()
+        public async System.Threading.Tasks.Task VoltarComBackButtonPressAsync()
         {
             await navigationController.PopAsync().WithSync();
             await Finish(

@@ -142,7 +142,7 @@ namespace ElvoNex.Core.ViewModel.Teste
 
         /// <summary>
         /// Unlike the calibration and speed tests, this run is awaited inline and cannot be stopped
-        /// by pressing again. The flags are restored and the screen finishes whatever the pop-up
+        /// by pressing again. The flags are restored and the screen stays open whatever the pop-up
         /// returns.
         /// </summary>
         private async Task TaskBtnImagemInformacao()
@@ -170,8 +170,6 @@ namespace ElvoNex.Core.ViewModel.Teste
 
             IsTaskEncherTanqueNaoProcessando = true;
             TestePressionado = EstadosDoBotao.Normal;
-            // Finishes this screen without popping it, unlike Voltar, which pops first.
-            await Finish(Void.Value).WithSync();
         }
     }
 }

@@ -146,8 +146,8 @@ namespace ElvoNex.Core.ViewModel.Teste
         }
 
         /// <summary>
-        /// Holds the button in Pressionado while the estimate screen runs, then finishes this
-        /// screen once that screen returns.
+        /// Holds the button in Pressionado while the estimate screen runs, and back to Normal once
+        /// that screen returns.
         /// </summary>
         private async Task TaskBtnConfigurarEstimarVazaoOleo()
         {
@@ -156,8 +156,6 @@ namespace ElvoNex.Core.ViewModel.Teste
             await NavigationController.RunAsync(EstimarVazaoOleo, NavigationAction.Show).WithSync();
 
             EstimaVazaoOleoPressionado = EstadosDoBotao.Normal;
-
-            await Finish(Void.Value).WithSync();
         }
 
         private async Task TaskBtnImagemInformacao()

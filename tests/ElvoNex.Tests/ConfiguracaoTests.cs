@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Core.Enums;
 using ElvoNex.Core.Estados;
@@ -58,6 +59,7 @@ namespace ElvoNex.Tests
             aplicacao.AbrirEVoltar<ConfigurarProdutoViewModel>(instalacao.BtnConfigurarProduto, null, () => instalacao.ConfiguracaoProdutoPressionado, instalacao);
             aplicacao.AbrirEVoltar<ConfigurarSensorDeTrabalhoViewModel>(instalacao.BtnConfigurarSensorDeTrabalho, null, () => instalacao.ConfiguracaoSensorTrabalhoPressionado, instalacao);
             aplicacao.AbrirEVoltar<ConfigurarControleDoDiscoDistribuicaoViewModel>(instalacao.BtnConfigurarDisco, null, () => instalacao.ConfiguracaoControleDiscoPressionado, instalacao);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Tela<SistemaPopUpViewModel>().ConfiguracaoEstadoBtnInstalacao);
         }
 
         [Fact]
@@ -87,11 +89,18 @@ namespace ElvoNex.Tests
             produto.QuantidadeDeSecoesSelecionadas = 2;
             Assert.Equal(TipoControlador.ComDoisMotores, controlador.TipoControladorClone);
             Assert.Equal(2, produto.QuantidadeDeMotores);
+            var avisos = new List<string>();
+            produto.PropertyChanged += (_, aviso) => avisos.Add(aviso.PropertyName);
             produto.TipoControladorSelecionado = produto.ListaTipoControlador[1];
             Assert.Equal(TipoControlador.ComCorte, controlador.TipoControladorClone);
             Assert.Equal(1, produto.QuantidadeDeMotores);
+            Assert.Contains(nameof(produto.QuantidadeDeSecoesSelecionadas), avisos);
+            Assert.Contains(nameof(produto.QuantidadeDeMotores), avisos);
+            avisos.Clear();
             produto.QuantidadeDeSecoesSelecionadas = 2;
             Assert.Equal(TipoControlador.ComDoisMotores, controlador.TipoControladorClone);
+            Assert.Contains(nameof(produto.TipoControladorSelecionado), avisos);
+            Assert.Contains(nameof(produto.QuantidadeDeMotores), avisos);
             produto.QuantidadeDeSecoesSelecionadas = 1;
             Assert.Equal(TipoControlador.Nenhum, controlador.TipoControladorClone);
             produto.TipoControladorSelecionado = produto.ListaTipoControlador[1];
@@ -112,13 +121,15 @@ namespace ElvoNex.Tests
             aplicacao.AbrirEVoltar<ConfigurarSecaoViewModel>(produto.BtnConfigurarSecao, null, () => produto.ConfiguracaoSecaoPressionado, produto);
             aplicacao.AbrirEVoltar<FaixaDeErroDaDoseViewModel>(produto.BtnConfigurarFaixaDeErroDose, null, () => produto.FaixaErroDosePressionado, produto);
             aplicacao.AbrirEVoltar<EnderecoDaEletronicaProdutoViewModel>(produto.BtnEnderecoDaEletronicaProduto, null, () => produto.EnderecoEletronicaPressionado, produto);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Tela<ConfiguracaoDeInstalacaoViewModel>().ConfiguracaoProdutoPressionado);
         }
 
         [Fact]
         public void SecaoEditaLarguraEDistanciaNoEditor()
         {
             using var aplicacao = new Aplicacao();
-            AbrirProduto(aplicacao).BtnConfigurarSecao.Execute(null);
+            var produto = AbrirProduto(aplicacao);
+            produto.BtnConfigurarSecao.Execute(null);
             var secao = Assert.IsType<ConfigurarSecaoViewModel>(aplicacao.Topo);
 
             secao.BtnTamanhoDasSecoes.Execute(null);
@@ -142,6 +153,7 @@ namespace ElvoNex.Tests
             distancia.BtnVoltar.Execute(null);
             Assert.Equal(7, secao.NumDistanciaGps);
             Assert.Same(secao, aplicacao.Topo);
+            Assert.Equal(EstadosDoBotao.Pressionado, produto.ConfiguracaoSecaoPressionado);
         }
 
         [Fact]
@@ -161,6 +173,9 @@ namespace ElvoNex.Tests
 
             dose.BtnTamanhoDasSecoes.Execute(null);
             Assert.Equal(0, Assert.IsType<TamanhoDasSecoesViewModel<object, object>>(aplicacao.Topo).ValorBindado);
+            aplicacao.Voltar();
+            Assert.Same(dose, aplicacao.Topo);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Raiz.ConfiguracaoEstadoBtnDoseTeorica);
         }
 
         [Fact]

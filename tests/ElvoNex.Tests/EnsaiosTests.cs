@@ -62,10 +62,11 @@ namespace ElvoNex.Tests
             Assert.Equal(EstadosDoBotao.Pressionado, teste.TestePressionado);
 
             aplicacao.AbrirEVoltar<EstimarVazaoOleoViewModel>(teste.BtnConfigurarEstimarVazaoOleo, null, () => teste.EstimaVazaoOleoPressionado, teste);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Raiz.ConfiguracaoEstadoBtnTesteRpmMaximo);
         }
 
         [Fact]
-        public void PesoEnchePosConfirmacaoETerminaATelaDeQualquerForma()
+        public void PesoEnchePosConfirmacaoEFicaNaTelaDeQualquerForma()
         {
             using var aplicacao = new Aplicacao();
             var controlador = aplicacao.Tela<ControladorRootPopUpViewModel>();
@@ -79,7 +80,7 @@ namespace ElvoNex.Tests
             aviso.BtnVoltar.Execute(null);
             Assert.Equal(0, teste.BarraDeProgressoValorAtual);
             Assert.True(teste.IsTaskEncherTanqueNaoProcessando);
-            Assert.Equal(EstadosDoBotao.Normal, controlador.ConfiguracaoEstadoBtnTesteDePesoSecao);
+            Assert.Equal(EstadosDoBotao.Pressionado, controlador.ConfiguracaoEstadoBtnTesteDePesoSecao);
 
             teste.BtnImagemInformacao.Execute(null);
             aviso.AvisoVolumeColetadoNaoInformadoPopUp.Execute(null);

@@ -53,7 +53,9 @@ namespace ElvoNex.Tests
 
             raiz.BtnDisco.Execute(null);
             disco.BtnControleDiscoDistribuicao.Execute(null);
-            Assert.IsType<ConfigurarControleDoDiscoDistribuicaoViewModel>(aplicacao.Topo);
+            var controleDoDisco = Assert.IsType<ConfigurarControleDoDiscoDistribuicaoViewModel>(aplicacao.Topo);
+            aplicacao.AbrirEVoltar<EnderecoDaEletronicaDiscoViewModel>(controleDoDisco.BtnConfigurarEnderecoEletronicaDisco, null, () => controleDoDisco.EnderecoEletronicaPressionado, controleDoDisco);
+            Assert.Equal(Core.Estados.EstadosDoBotao.Pressionado, raiz.ConfiguracaoEstadoBtnDisco);
             aplicacao.Voltar();
             raiz.BtnDisco.Execute(null);
             disco.BtnConfiguracaoDeControle.Execute(null);

@@ -1,4 +1,5 @@
 using System;
+using ElvoNex.Core.Estados;
 using ElvoNex.Core.ViewModel.Avaliacao;
 using ElvoNex.Core.ViewModel.Configuracao;
 using ElvoNex.Core.ViewModel.Informacao;
@@ -28,6 +29,7 @@ namespace ElvoNex.Tests
             aplicacao.AbrirEVoltar<AvisoVazaoDeOleoValorRpmPopUpViewModel>(oleo.BtnImagemInformacaoValorRpm, null, () => oleo.InforValorRpmPressionado, oleo);
             aplicacao.AbrirEVoltar<AvisoVazaoDeOleoCilindradaPopUpViewModel>(oleo.BtnImagemInformacaoCilindrada, null, () => oleo.InforCilindradaPressionado, oleo);
             aplicacao.AbrirEVoltar<AvisoVazaoDeOleoVazaoPopUpViewModel>(oleo.BtnImagemInformacaoVazao, null, () => oleo.InforVazaoPressionado, oleo);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Tela<TesteDeRpmMaximoSecaoViewModel>().EstimaVazaoOleoPressionado);
         }
 
         [Fact]
@@ -45,6 +47,7 @@ namespace ElvoNex.Tests
             Assert.False(sensor.AplicacaoLigada);
             aplicacao.AbrirEVoltar<EnderecoDaEletronicaSensorDeTrabalhoViewModel>(sensor.BtnConfigurarEnderecoEletronicaSensorTrabalho, null, () => sensor.EnderecoEletronicaPressionado, sensor);
             aplicacao.AbrirEVoltar<AvisoDeSensorTrabalhoPopUpViewModel>(sensor.BtnImagemInformacao, null, () => sensor.InformacaoPressionado, sensor);
+            Assert.Equal(EstadosDoBotao.Pressionado, sistema.ConfiguracaoEstadoBtnSensorTrabalho);
             aplicacao.Voltar();
 
             aplicacao.Raiz.BtnPopUpConfiguracaoSistema.Execute(null);
@@ -54,6 +57,7 @@ namespace ElvoNex.Tests
             Assert.IsType<AvisoDeVelocidadeTrabalhoPopUpViewModel>(aplicacao.Topo);
             aplicacao.Voltar();
             Assert.Same(velocidade, aplicacao.Topo);
+            Assert.Equal(EstadosDoBotao.Pressionado, sistema.ConfiguracaoEstadoBtnVelocidadeTrabalho);
         }
 
         [Fact]
@@ -69,6 +73,7 @@ namespace ElvoNex.Tests
             aplicacao.AbrirEVoltar<DoseTeoricaViewModel>(avaliar.BtnDoseTeorica, null, () => avaliar.ConfiguracaoEstadoBtnDoseTeorica, avaliar);
             var largura = aplicacao.AbrirEVoltar<TamanhoDasSecoesViewModel<object, object>>(avaliar.BtnTamanhoDasSecoes, null, () => avaliar.ConfiguracaoEstadoBtnTamanhoDasSecoes, avaliar);
             Assert.Equal(0, largura.ValorBindado);
+            Assert.Equal(EstadosDoBotao.Pressionado, aplicacao.Raiz.ConfiguracaoEstadoBtnAvaliarCalibracao);
         }
     }
 }
