@@ -5,7 +5,7 @@ using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
 using Verion.Presentation.View.UseCase;
-using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeControleViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseControle = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeControleViewModel, Verion.Void, Verion.Void>;
 using PresenterBasePulsos = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDePulsosViewModel, Verion.Void, Verion.Void>;
 using PresenterBaseEndereco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoDeEnderecoViewModel, Verion.Void, Verion.Void>;
 
@@ -23,7 +23,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         private readonly SynchronizedCommand comandoBtnConfiguracaoDePulsos;
         private readonly SynchronizedCommand comandoBtnConfiguracaoDeEndereco;
 
-        public ProdutoConfiguracaoAvancadaPopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog, PresenterBase configuracaoDeControle,
+        public ProdutoConfiguracaoAvancadaPopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog, PresenterBaseControle configuracaoDeControle,
                                                          PresenterBasePulsos configuracaoDePulsos, PresenterBaseEndereco configuracaoDeEndereco) : base(bus, messageDialog,
                                                                                                                                                         navigationController)
         {
@@ -43,7 +43,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
             ConfiguracaoDeEndereco = configuracaoDeEndereco;
         }
 
-        public PresenterBase ConfiguracaoDeControle { get; }
+        public PresenterBaseControle ConfiguracaoDeControle { get; }
         public PresenterBasePulsos ConfiguracaoDePulsos { get; }
         public PresenterBaseEndereco ConfiguracaoDeEndereco { get; }
 

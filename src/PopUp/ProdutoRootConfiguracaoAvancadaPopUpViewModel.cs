@@ -5,8 +5,8 @@ using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
 using Verion.Presentation.View.UseCase;
-using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.FaixaDeErroDaDoseViewModel, Verion.Void, Verion.Void>;
-using PresenterBave = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.InerciaDoCorteDeSecaoViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseFaixaDeErro = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.FaixaDeErroDaDoseViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseInercia = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.InerciaDoCorteDeSecaoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {
@@ -22,7 +22,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         private readonly SynchronizedCommand comandoBtnInerciaDoCorteDeSecao;
 
         public ProdutoRootConfiguracaoAvancadaPopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog,
-                                                             PresenterBase faixaDeErroDaDose, PresenterBave inerciaDoCorteDeSecao) : base(bus, messageDialog,
+                                                             PresenterBaseFaixaDeErro faixaDeErroDaDose, PresenterBaseInercia inerciaDoCorteDeSecao) : base(bus, messageDialog,
                                                                                                                                           navigationController)
         {
             // LockExecute keeps one command run at a time, so repeated taps do not queue further
@@ -37,8 +37,8 @@ namespace ElvoNex.Core.ViewModel.PopUp
             InerciaDoCorteDeSecao = inerciaDoCorteDeSecao;
         }
 
-        public PresenterBase FaixaDeErroDaDose { get; }
-        public PresenterBave InerciaDoCorteDeSecao { get; }
+        public PresenterBaseFaixaDeErro FaixaDeErroDaDose { get; }
+        public PresenterBaseInercia InerciaDoCorteDeSecao { get; }
 
         /// <summary>
         /// Product index passed to the opened screen; an unchanged value is ignored without

@@ -6,7 +6,7 @@ using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
 using Verion.Presentation.View.UseCase;
-using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Informacao.EnderecoDaEletronicaProdutoViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseEndereco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Informacao.EnderecoDaEletronicaProdutoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {
@@ -21,7 +21,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         private readonly SynchronizedCommand comandoBtnEndereco;
 
         public RootCortePopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog,
-                                       PresenterBase enderecoDaEletronicaProduto) :
+                                       PresenterBaseEndereco enderecoDaEletronicaProduto) :
             base(bus, messageDialog, navigationController)
         {
             EnderecoDaEletronicaProduto = enderecoDaEletronicaProduto;
@@ -32,7 +32,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
             comandoBtnEndereco = new SynchronizedCommand(TaskBtnEndereco, SynchronizationBehavior.LockExecute, true);
         }
 
-        public PresenterBase EnderecoDaEletronicaProduto { get; }
+        public PresenterBaseEndereco EnderecoDaEletronicaProduto { get; }
 
         public EstadosDoBotao ConfiguracaoEstadoBtnEndereco
         {

@@ -6,8 +6,8 @@ using Verion;
 using Verion.Domain.Application.Messaging;
 using Verion.Presentation.View;
 using Verion.Presentation.View.UseCase;
-using PresenterBase = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfigurarControleDoDiscoDistribuicaoViewModel, Verion.Void, Verion.Void>;
-using PresenterConfiguracaoEndereco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoEnderecoDiscoViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseControleDisco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfigurarControleDoDiscoDistribuicaoViewModel, Verion.Void, Verion.Void>;
+using PresenterBaseEnderecoDisco = Verion.Presentation.View.UseCase.PresenterBase<ElvoNex.Core.ViewModel.Configuracao.ConfiguracaoEnderecoDiscoViewModel, Verion.Void, Verion.Void>;
 
 namespace ElvoNex.Core.ViewModel.PopUp
 {
@@ -26,7 +26,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         private readonly SynchronizedCommand comandoBtnConfiguracaoDeControle;
 
         public RootDiscoPopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog,
-                                       PresenterBase configurarControleDoDiscoDistribuicao, PresenterConfiguracaoEndereco configuracaoEnderecoDisco) :
+                                       PresenterBaseControleDisco configurarControleDoDiscoDistribuicao, PresenterBaseEnderecoDisco configuracaoEnderecoDisco) :
             base(bus, messageDialog, navigationController)
         {
             // All commands use LockExecute so overlapping taps cannot run two navigations at once.
@@ -38,9 +38,9 @@ namespace ElvoNex.Core.ViewModel.PopUp
             ConfiguracaoEnderecoDisco = configuracaoEnderecoDisco;
         }
 
-        public PresenterBase ConfigurarControleDoDiscoDistribuicao { get; }
+        public PresenterBaseControleDisco ConfigurarControleDoDiscoDistribuicao { get; }
 
-        public PresenterConfiguracaoEndereco ConfiguracaoEnderecoDisco { get; }
+        public PresenterBaseEnderecoDisco ConfiguracaoEnderecoDisco { get; }
 
         /// <summary>
         /// Bound for display but never changed by the commands here, so it keeps whatever value it
