@@ -54,11 +54,11 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
         readonly SynchronizedCommand comandoBtnTamanhoDasSecoes;
 
         int produto;
-        EstadosDoBotao btnTesteDeCalibracaoSecao;
-        EstadosDoBotao btnTesteDeRpmMaximoSecao;
-        EstadosDoBotao btnVelocidadeDeTrabalho;
-        EstadosDoBotao btnDoseTeorica;
-        EstadosDoBotao btnTamanhoDasSecoes;
+        EstadosDoBotao estadoBtnTesteDeCalibracaoSecao;
+        EstadosDoBotao estadoBtnTesteDeRpmMaximoSecao;
+        EstadosDoBotao estadoBtnVelocidadeDeTrabalho;
+        EstadosDoBotao estadoBtnDoseTeorica;
+        EstadosDoBotao estadoBtnTamanhoDasSecoes;
 
         public int Produto
         {
@@ -78,16 +78,16 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 
         public EstadosDoBotao ConfiguracaoEstadoBtnTesteDeCalibracaoSecao
         {
-            get => btnTesteDeCalibracaoSecao;
+            get => estadoBtnTesteDeCalibracaoSecao;
             set
             {
                 // The button state setters share one pattern: equal values are ignored and a
                 // change raises PropertyChanged under the property's own name, which the view
                 // binds to.
-                if (value == btnTesteDeCalibracaoSecao)
+                if (value == estadoBtnTesteDeCalibracaoSecao)
                     return;
 
-                btnTesteDeCalibracaoSecao = value;
+                estadoBtnTesteDeCalibracaoSecao = value;
 
                 OnPropertyChanged(nameof(ConfiguracaoEstadoBtnTesteDeCalibracaoSecao));
             }
@@ -95,13 +95,13 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 
         public EstadosDoBotao ConfiguracaoEstadoBtnTesteDeRpmMaximoSecao
         {
-            get => btnTesteDeRpmMaximoSecao;
+            get => estadoBtnTesteDeRpmMaximoSecao;
             set
             {
-                if (value == btnTesteDeRpmMaximoSecao)
+                if (value == estadoBtnTesteDeRpmMaximoSecao)
                     return;
 
-                btnTesteDeRpmMaximoSecao = value;
+                estadoBtnTesteDeRpmMaximoSecao = value;
 
                 OnPropertyChanged(nameof(ConfiguracaoEstadoBtnTesteDeRpmMaximoSecao));
             }
@@ -109,13 +109,13 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 
         public EstadosDoBotao ConfiguracaoEstadoBtnVelocidadeDeTrabalho
         {
-            get => btnVelocidadeDeTrabalho;
+            get => estadoBtnVelocidadeDeTrabalho;
             set
             {
-                if (value == btnVelocidadeDeTrabalho)
+                if (value == estadoBtnVelocidadeDeTrabalho)
                     return;
 
-                btnVelocidadeDeTrabalho = value;
+                estadoBtnVelocidadeDeTrabalho = value;
 
                 OnPropertyChanged(nameof(ConfiguracaoEstadoBtnVelocidadeDeTrabalho));
             }
@@ -123,13 +123,13 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 
         public EstadosDoBotao ConfiguracaoEstadoBtnDoseTeorica
         {
-            get => btnDoseTeorica;
+            get => estadoBtnDoseTeorica;
             set
             {
-                if (value == btnDoseTeorica)
+                if (value == estadoBtnDoseTeorica)
                     return;
 
-                btnDoseTeorica = value;
+                estadoBtnDoseTeorica = value;
 
                 OnPropertyChanged(nameof(ConfiguracaoEstadoBtnDoseTeorica));
             }
@@ -137,13 +137,13 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 
         public EstadosDoBotao ConfiguracaoEstadoBtnTamanhoDasSecoes
         {
-            get => btnTamanhoDasSecoes;
+            get => estadoBtnTamanhoDasSecoes;
             set
             {
-                if (value == btnTamanhoDasSecoes)
+                if (value == estadoBtnTamanhoDasSecoes)
                     return;
 
-                btnTamanhoDasSecoes = value;
+                estadoBtnTamanhoDasSecoes = value;
 
                 OnPropertyChanged(nameof(ConfiguracaoEstadoBtnTamanhoDasSecoes));
             }

@@ -37,9 +37,9 @@ namespace ElvoNex.Core.ViewModel.Configuracao
             ListaDeEnderecosModulo = new ObservableCollection<string>();
             // Offers twelve consecutive module addresses, upper bound exclusive, so the list runs
             // from 2548791 to 2548802.
-            for (var e = 2548791; e < 2548803; e++)
+            for (var i = 2548791; i < 2548803; i++)
             {
-                ListaDeEnderecosModulo.Add(e.ToString(CultureInfo.CurrentCulture));
+                ListaDeEnderecosModulo.Add(i.ToString(CultureInfo.CurrentCulture));
             }
 
             // Starts on the first entry of the list so the selected value always matches one of
@@ -48,9 +48,9 @@ namespace ElvoNex.Core.ViewModel.Configuracao
 
             ListaDeEnderecosSaida = new ObservableCollection<string>();
             // Twelve output addresses, 548 to 559, with the upper bound excluded.
-            for (var by = 548; by < 560; by++)
+            for (var i = 548; i < 560; i++)
             {
-                ListaDeEnderecosSaida.Add(by.ToString(CultureInfo.CurrentCulture));
+                ListaDeEnderecosSaida.Add(i.ToString(CultureInfo.CurrentCulture));
             }
 
             enderecoSaidaSelecionado = 548;

@@ -34,7 +34,7 @@ namespace ElvoNex.Core.ViewModel.Configuracao
         /// Pressed state drives how the address button is drawn while its sub-screen is open.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        EstadosDoBotao enderecoEletricaPressionado;
+        EstadosDoBotao enderecoEletronicaPressionado;
 
         #endregion PropriedadesInPainter
 
@@ -72,17 +72,17 @@ namespace ElvoNex.Core.ViewModel.Configuracao
         {
             get
             {
-                return enderecoEletricaPressionado;
+                return enderecoEletronicaPressionado;
             }
 
             set
             {
-                if (enderecoEletricaPressionado == value)
+                if (enderecoEletronicaPressionado == value)
                 {
                     return;
                 }
 
-                enderecoEletricaPressionado = value;
+                enderecoEletronicaPressionado = value;
 
                 this.OnPropertyChanged();
             }

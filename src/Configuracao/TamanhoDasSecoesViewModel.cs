@@ -25,7 +25,7 @@ namespace ElvoNex.Core.ViewModel.Configuracao
         private readonly NavigationController navigationController;
 
         private TInput valorAntigo;
-        private TOutPut meuValor;
+        private TOutPut valorBindado;
 
         #endregion
 
@@ -54,12 +54,12 @@ namespace ElvoNex.Core.ViewModel.Configuracao
         /// </summary>
         public TOutPut ValorBindado 
         {
-            get => this.meuValor;
+            get => this.valorBindado;
             set
             {
-                if (Equals(this.meuValor, value))
+                if (Equals(this.valorBindado, value))
                     return;
-                this.meuValor = value;
+                this.valorBindado = value;
                 this.OnPropertyChanged(nameof(ValorBindado));
             }
         }

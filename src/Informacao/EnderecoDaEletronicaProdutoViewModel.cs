@@ -25,7 +25,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
         private readonly SynchronizedCommand comandoBtnConfirmar;
         private readonly SynchronizedCommand comandoBtnVoltar;
         private readonly SynchronizedCommand comandoBtnConfiguracaoAvancadaMotor;
-        private readonly SynchronizedCommand comandoBtnCorteEndereco;
+        private readonly SynchronizedCommand comandoBtnEnderecoCorte;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private TipoControlador controladorOldTmpConfAtual;
@@ -46,7 +46,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
             this.comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.WaitingInputValidated);
             this.comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.WaitingInputValidated);
             this.comandoBtnConfiguracaoAvancadaMotor = new SynchronizedCommand(TaskBtnConfiguracaoAvancadaMotor, SynchronizationBehavior.WaitingInputValidated);
-            this.comandoBtnCorteEndereco = new SynchronizedCommand(TaskBtnEnderecoCorte, SynchronizationBehavior.WaitingInputValidated);
+            this.comandoBtnEnderecoCorte = new SynchronizedCommand(TaskBtnEnderecoCorte, SynchronizationBehavior.WaitingInputValidated);
 
             this.MotorConfiguracaoAvancadaPopUp = motorConfiguracaoAvancadaPopUp;
             this.ControladorDoFertilViewModel = controladorDoFertilViewModel;
@@ -115,7 +115,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
         public ObservableCollection<TesteEnderecoEletronica> ListaDeTesteEnderecoEletronica { get; }
 
         public ICommand BtnConfiguracaoAvancadaMotor { get { return this.comandoBtnConfiguracaoAvancadaMotor; } }
-        public ICommand BtnEnderecoCorte { get { return this.comandoBtnCorteEndereco; } }
+        public ICommand BtnEnderecoCorte { get { return this.comandoBtnEnderecoCorte; } }
         public override ICommand BtnConfirmar { get { return this.comandoBtnConfirmar; } }
         public override ICommand BtnVoltar { get { return this.comandoBtnVoltar; } }
 

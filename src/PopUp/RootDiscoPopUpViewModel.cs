@@ -20,10 +20,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         private readonly SynchronizedCommand comandoBtnConfirmar;
         private readonly SynchronizedCommand comandoBtnVoltar;
         private readonly SynchronizedCommand comandoBtnControleDiscoDistribuicao;
-        /// <summary>
-        /// Despite its name, this command opens the disc address screen, not a control screen.
-        /// </summary>
-        private readonly SynchronizedCommand comandoBtnConfiguracaoDeControle;
+        private readonly SynchronizedCommand comandoBtnConfiguracaoEnderecoDisco;
 
         public RootDiscoPopUpViewModel(Bus bus, NavigationController navigationController, MessageDialog messageDialog,
                                        PresenterBaseControleDisco configurarControleDoDiscoDistribuicao, PresenterBaseEnderecoDisco configuracaoEnderecoDisco) :
@@ -33,7 +30,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.LockExecute, true);
             comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.LockExecute, true);
             comandoBtnControleDiscoDistribuicao = new SynchronizedCommand(TaskBtnControleDiscoDistribuicao, SynchronizationBehavior.LockExecute, true);
-            comandoBtnConfiguracaoDeControle = new SynchronizedCommand(TaskBtnConfiguracaoDeControle, SynchronizationBehavior.LockExecute, true);
+            comandoBtnConfiguracaoEnderecoDisco = new SynchronizedCommand(TaskBtnConfiguracaoEnderecoDisco, SynchronizationBehavior.LockExecute, true);
             ConfigurarControleDoDiscoDistribuicao = configurarControleDoDiscoDistribuicao;
             ConfiguracaoEnderecoDisco = configuracaoEnderecoDisco;
         }
@@ -83,7 +80,10 @@ namespace ElvoNex.Core.ViewModel.PopUp
         public ICommand BtnControleDiscoDistribuicao => comandoBtnControleDiscoDistribuicao;
         public override ICommand BtnConfirmar => comandoBtnConfirmar;
         public override ICommand BtnVoltar => comandoBtnVoltar;
-        public ICommand BtnConfiguracaoDeControle => comandoBtnConfiguracaoDeControle;
+        /// <summary>
+        /// Despite its name, this command opens the disc address screen, not a control screen.
+        /// </summary>
+        public ICommand BtnConfiguracaoDeControle => comandoBtnConfiguracaoEnderecoDisco;
 
         /// <summary>
         /// Pop first so the disc control screen is not stacked on this pop-up, then wait for it to
@@ -100,7 +100,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
         /// <summary>
         /// Opens ConfiguracaoEnderecoDisco; the pop-then-push order matches the other buttons.
         /// </summary>
-        private async Task TaskBtnConfiguracaoDeControle()
+        private async Task TaskBtnConfiguracaoEnderecoDisco()
         {
             await NavigationController.PopAsync().WithSync();
             await NavigationController.RunAsync(ConfiguracaoEnderecoDisco, NavigationAction.PushModal).WithSync();

@@ -151,9 +151,9 @@ namespace ElvoNex.Core.ViewModel.Teste
                 // Any result other than true, including null when the pop-up is closed with
                 // Voltar, leaves the state at Pressionado, so the next press only resets it to
                 // Normal.
-                bool? botaoSimPressioando = await NavigationController.RunAsync(AvisoTesteCalibracaoPopUp, NavigationAction.Show).WithSync();
+                bool? botaoSimPressionado = await NavigationController.RunAsync(AvisoTesteCalibracaoPopUp, NavigationAction.Show).WithSync();
 
-                if (botaoSimPressioando == true)
+                if (botaoSimPressionado == true)
                 {
                     // Setting Desabilitado before the task starts is what keeps the loop alive;
                     // the loop checks this state on each step.

@@ -168,9 +168,9 @@ namespace ElvoNex.Core.ViewModel.Teste
 
                 // Only an explicit true starts the bar; null or false leave the state at
                 // Pressionado until the next press.
-                bool? botaoSimPressioando = await NavigationController.RunAsync(AvisoTesteRpmPopUp, NavigationAction.Show).WithSync();
+                bool? botaoSimPressionado = await NavigationController.RunAsync(AvisoTesteRpmPopUp, NavigationAction.Show).WithSync();
 
-                if (botaoSimPressioando == true)
+                if (botaoSimPressionado == true)
                 {
                     TestePressionado = EstadosDoBotao.Desabilitado;
 
