@@ -57,11 +57,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
         [DebuggerNonUserCode]
         protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
         {
-            PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
-            if (propertyChanged != null)
-            {
-                propertyChanged(this, eventArgs);
-            }
+            this.PropertyChanged?.Invoke(this, eventArgs);
         }
     }
 }

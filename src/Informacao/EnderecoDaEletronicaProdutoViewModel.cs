@@ -150,7 +150,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
                 Motores.Add(new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 1),
                 });
             }
             else
@@ -160,7 +160,7 @@ namespace ElvoNex.Core.ViewModel.Informacao
                 Motores.Add(new Componete
                 {
                     EstadosDoBotao = EstadosDoBotao.Normal,
-                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), (byte)1),
+                    IdentidadeComponente = new Verion.Maquina.Mensagens.ModuloEmbarcado.Componentes.Dados.IdentidadeComponente(new Verion.Maquina.Mensagens.ModuloEmbarcado.Microcontroladores.Dados.IdentidadeMicrocontrolador(), 1),
                 });
             }
 

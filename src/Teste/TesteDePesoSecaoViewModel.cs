@@ -163,7 +163,7 @@ namespace ElvoNex.Core.ViewModel.Teste
                     i < 100.001;
                     i = i + 0.1)
                 {
-                    BarraDeProgressoValorAtual = (double)i;
+                    BarraDeProgressoValorAtual = i;
                     await Task.Yield();
                 }
             }

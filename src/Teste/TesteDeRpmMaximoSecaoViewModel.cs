@@ -185,7 +185,7 @@ namespace ElvoNex.Core.ViewModel.Teste
                     TestePressionado == EstadosDoBotao.Desabilitado && i < 100.1;
                     i = i + 0.1)
                 {
-                    BarraDeProgressoValorAtual = (double)i;
+                    BarraDeProgressoValorAtual = i;
                     await Task.Yield();
                     await Task.Delay(10).WithSync();
                 }
