@@ -11,7 +11,7 @@ namespace ElvoNex.Core.ViewModel.Avaliacao
 {
     /// <summary>
     /// Screen that opens one calibration, speed, dose or section-size sub-screen at a time and
-    /// closes itself once that sub-screen's run completes.
+    /// stays open once that sub-screen's run completes.
     /// </summary>
     public class AvaliarCalibracaoSecaoViewModel : ModeloApresentacao<Void, Void>
     {

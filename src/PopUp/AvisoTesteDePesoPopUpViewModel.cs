@@ -9,7 +9,7 @@ namespace ElvoNex.Core.ViewModel.PopUp
 {
     /// <summary>
     /// Warning shown before the weight test. It returns true to run the bar; null from Voltar skips
-    /// it, but the caller finishes either way.
+    /// it, and the caller stays open either way.
     /// </summary>
     public class AvisoTesteDePesoPopUpViewModel : ModeloApresentacao<Void, bool?>
     {

@@ -16,7 +16,6 @@ namespace ElvoNex.Core.ViewModel.PopUp
 	/// </summary>
 	public class TanqueRootOperacaoPopUpViewModel : ModeloApresentacao<Void, Void>
 	{
-		// instanciado en el constructor avec Sync.Asynchronous?
         private readonly SynchronizedCommand comandoBtnConfirmar;
         private readonly SynchronizedCommand comandoBtnVoltar;
 
